@@ -1,0 +1,40 @@
+namespace SELTARIX.Core.Video.Mp4Parser
+{
+    public class Mp4FreeBox : Mp4Box
+    {
+        public Mp4Stream Stream { get; set; }
+        public long Position { get; set; }
+
+        public byte[] Data {
+            get {
+                int size = (Size == 0 ? (int)(Stream.Length - Position) :
+                            (Size == 1 ? (int)LargeSize : (int)Size));
+
+                if (size > int.MaxValue) {
+                    throw new Mp4Exception("Can't hold so much large data in memory");
+                }
+
+                int headerSize = HeaderSize;
+                byte[] data = new byte[size - headerSize];
+
+                Stream.Position = Position;
+                Stream.ReadPartial (data, headerSize, data.Length);
+
+                return data;
+            }
+        }
+
+        public Mp4FreeBox() : base(BoxHeaderLength, Mp4BoxType.FREE) { }
+
+        public Mp4FreeBox(uint size, ulong largeSize, Mp4Stream stream) :
+            base(size, Mp4BoxType.FREE, largeSize)
+        {
+            Stream = stream;
+            Position = stream.Position;
+        }
+
+        public override void WriteBody(Mp4Stream stream)
+        {
+        }
+    }
+}
