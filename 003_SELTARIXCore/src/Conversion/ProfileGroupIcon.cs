@@ -1,0 +1,7 @@
+namespace SELTARIX.Core.Conversion
+{
+    public enum ProfileGroupIcon
+    {
+        None
+    }
+}

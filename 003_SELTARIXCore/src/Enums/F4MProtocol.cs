@@ -1,0 +1,9 @@
+namespace SELTARIX.Core.Enums
+{
+    public enum F4MProtocol
+    {
+        Undefined,
+        HDS,
+        M3U8
+    }
+}

@@ -1,0 +1,6 @@
+namespace SELTARIX.Core.Enums
+{
+    public enum SubscriptionType
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace SELTARIX.Core.Enums
+{
+    public enum TaskStatus
+    {
+        NeedToPrepare,
+        Downloading,
+        Ended,
+        EndedWithError,
+        Canceled
+    }
+}

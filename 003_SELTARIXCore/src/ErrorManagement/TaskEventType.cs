@@ -1,0 +1,6 @@
+namespace SELTARIX.Core.ErrorManagement
+{
+    public enum TaskEventType
+    {
+    }
+}

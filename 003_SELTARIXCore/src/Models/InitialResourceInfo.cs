@@ -1,0 +1,6 @@
+namespace SELTARIX.Core.Models
+{
+    public class InitialResourceInfo
+    {
+    }
+}

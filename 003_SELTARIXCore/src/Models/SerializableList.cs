@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace SELTARIX.Core.Models
+{
+    public class SerializableList<T> : List<T>
+    {
+    }
+}

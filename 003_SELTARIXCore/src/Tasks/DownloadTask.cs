@@ -1,0 +1,6 @@
+namespace SELTARIX.Core.Tasks
+{
+    public class DownloadTask : Task
+    {
+    }
+}

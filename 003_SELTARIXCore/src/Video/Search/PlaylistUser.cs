@@ -1,0 +1,6 @@
+namespace SELTARIX.Core.Video.Search
+{
+    public class PlaylistUser
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SELTARIX.Core.YouTubeAPIv3
+{
+    public class KeywordResultPlaylistSnippet
+    {
+    }
+}
