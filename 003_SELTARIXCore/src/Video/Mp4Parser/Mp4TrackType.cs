@@ -1,0 +1,9 @@
+namespace SELTARIX.Core.Video.Mp4Parser
+{
+    public enum Mp4TrackType
+    {
+        UNKNOWN,
+        VIDEO,
+        AUDIO
+    }
+}
