@@ -6,7 +6,6 @@ using SELTARIX.Core.Enums;
 using SELTARIX.Core.Helpers;
 using SELTARIX.Core.Models;
 using SELTARIX.Core.Localization;
-using SELTARIX.Core.Messg;
 
 namespace SELTARIX.Core.Video.Search
 {
