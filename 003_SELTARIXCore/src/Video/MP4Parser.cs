@@ -22,9 +22,19 @@ namespace SELTARIX.Core.Video
         public byte[] GetRemoteVideoCut(string url, uint secondsStart, uint secondsOffset)
         {
             var mp4 = GetMp4File(url);
-            GetPartialMediaBounds(mp4, secondsStart, secondsOffset);
+            var stbl = GetPartialMediaBounds(mp4, secondsStart, secondsOffset);
+            if (stbl == null)
+            {
+                return null;
+            }
 
-            return null;
+            var dataPath = Path.Combine(ApplicationSettings.LocalAppData, Guid.NewGuid().ToString() + ".mp4");
+            var cutPath = Path.Combine(ApplicationSettings.LocalAppData, Guid.NewGuid().ToString() + ".mp4");
+            File.WriteAllBytes(dataPath, GetBoundedMediaData(url, stbl));
+            var cut = AssembleMp4(mp4, stbl, dataPath, cutPath) ? File.ReadAllBytes(cutPath) : null;
+            File.Delete(dataPath);
+            File.Delete(cutPath);
+            return cut;
         }
 
         public string[] GetRemoteThumbnails(string url,uint secondsStart, uint secondsOffset, Mp4File mp4,out string tempFilesPattern,IFFmpegUtility ffmpeg)
