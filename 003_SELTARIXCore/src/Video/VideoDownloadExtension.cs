@@ -90,7 +90,7 @@ namespace SELTARIX.Core.Video
 
             new VideoDownloadHandler(
                 "Meta Cafe", 
-                "(?:[Mm][Ee][Ta][Aa][Cc][Aa][Ff][Ee]\\.[Cc][Oo][Mm]/watch/)(\\w[\\w|-]*)/(\\w[\\w|-]*)", 
+                "(?:[Mm][Ee][Tt][Aa][Cc][Aa][Ff][Ee]\\.[Cc][Oo][Mm]/watch/)(\\w[\\w|-]*)/(\\w[\\w|-]*)", 
                 typeof(MetaCafeResolver), 
                 MetaCafeResolver.MainPageOfServer.URL, 
                 MetaCafeResolver.VIDEO_STREAM_DOMAINS, 
@@ -210,7 +210,7 @@ namespace SELTARIX.Core.Video
 
             new VideoDownloadHandler(
                 "Instagram",
-                @"(?:(?:http|https):\/\/)?(?:www\.)?(?:instagram\.com|instagr\.am)\/reels|reel|p\/([A-Za-z0-9-_\.]+)/",
+                @"(?:(?:http|https):\/\/)?(?:www\.)?(?:instagram\.com|instagr\.am)\/(reels|reel|p)\/([A-Za-z0-9-_\.]+)/",
                 typeof(InstagramResolver),
                 InstagramResolver.MainPageOfServer.URL,
                 InstagramResolver.VIDEO_STREAM_DOMAINS,
