@@ -43,6 +43,7 @@ namespace StandIn
         public StandInServer(string folder)
         {
             Folder = Path.GetFullPath(folder);
+            Handlers[VideoPlexHandler.HOST] = new VideoPlexHandler(this).Answer;
         }
 
         public string Folder { get; private set; }
