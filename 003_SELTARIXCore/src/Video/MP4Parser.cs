@@ -1282,25 +1282,22 @@ namespace SELTARIX.Core.Video
             }
             var sample = auxMs / frameDuratioMs;
 
-            if (!isVideo || sample == 0)
+            if (!isVideo)
             {
                 return sample != 0 ? sample :  1;
             }
 
-            if (sample == 0)
-            {
-                sample = 1;
-            }
 
 
             for (int i = 0; i < sampleTable.StssAtom.Entries.Count; i++)
             {
                 var aux = sampleTable.StssAtom.Entries[i];
-                if (aux == sample)
+                // stss numbers the samples from 1; sample is 0-based
+                if (aux == sample + 1)
                 {
-                    return sample - 1;
+                    return sample;
                 }
-                else if (aux > sample)
+                else if (aux > sample + 1)
                 {
                     return i > 0 ? sampleTable.StssAtom.Entries[i - 1] - 1 : 0;
                 }
