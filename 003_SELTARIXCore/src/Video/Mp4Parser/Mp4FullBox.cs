@@ -40,5 +40,22 @@ namespace SELTARIX.Core.Video.Mp4Parser
             stream.WriteUInt08((byte)Version);
             stream.WriteUInt24(Flags);
         }
+
+        /// <summary>
+        /// Reads a field of 64 bits in version 1 and 32 bits in version 0.
+        /// </summary>
+        protected ulong ReadVersioned(Mp4Stream stream)
+        {
+            return Version == 1 ? stream.ReadUInt64() : stream.ReadUInt32();
+        }
+
+        protected void WriteVersioned(Mp4Stream stream, ulong value)
+        {
+            if (Version == 1) {
+                stream.WriteUInt64(value);
+            } else {
+                stream.WriteUInt32((uint)value);
+            }
+        }
     }
 }
