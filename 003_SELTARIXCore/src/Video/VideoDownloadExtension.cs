@@ -210,7 +210,7 @@ namespace SELTARIX.Core.Video
 
             new VideoDownloadHandler(
                 "Instagram",
-                @"(?:(?:http|https):\/\/)?(?:www\.)?(?:instagram\.com|instagr\.am)\/(reels|reel|p)\/([A-Za-z0-9-_\.]+)/",
+                @"(?:(?:http|https):\/\/)?(?:www\.)?(?:instagram\.com|instagr\.am)\/(?:reels|reel|p)\/([A-Za-z0-9-_\.]+)/",
                 typeof(InstagramResolver),
                 InstagramResolver.MainPageOfServer.URL,
                 InstagramResolver.VIDEO_STREAM_DOMAINS,
