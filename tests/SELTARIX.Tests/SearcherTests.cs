@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using SELTARIX.Core.Enums;
 using SELTARIX.Core.Models;
 using SELTARIX.Core.Video.Search;
@@ -19,6 +20,14 @@ namespace SELTARIX.Tests
         /// <summary>"title | link" of each item found.</summary>
         private static string[] Items(SearchResult result) => Each(result, m => m.VideoName + " | " + m.LinkUrl);
 
+        /// <summary>The search's result; fails when the search has not ended after 20 s.</summary>
+        private static SearchResult Ended(Func<SearchResult> search)
+        {
+            var task = Task.Run(search);
+            Assert.True(task.Wait(TimeSpan.FromSeconds(20)), "the search did not end");
+            return task.Result;
+        }
+
         [Fact]
         public void FlickrReadsItemsOverHttpsAndLeavesOutTheUntitled()
         {
@@ -28,8 +37,7 @@ namespace SELTARIX.Tests
             Assert.Equal("https://live.example/111_t.jpg", result.Results[0].ThumnailUrl);
         }
 
-        // Each page holds an untitled item among the others. Pages split "from one marker to the
-        // next" end with one more marker, so that every item asserted is followed by one.
+        // Each page holds an untitled item among the others, and ends with a titled one.
         // Searchers that ask for two pages find page 1 in its own PATH?QUERY file and any later
         // page in the PATH file; Bing's page is a PATH?QUERY file, so other queries answer 404.
 
@@ -77,7 +85,8 @@ namespace SELTARIX.Tests
         [Fact]
         public void GodTubeReadsTwoPagesWithHoursMinutesSeconds()
         {
-            var result = new GodTubeSearcher().SearchVideos(SearchType.Regular, "cats", 0, 10);
+            // Page 1 lists the untitled item twice in a row.
+            var result = Ended(() => new GodTubeSearcher().SearchVideos(SearchType.Regular, "cats", 0, 10));
             Assert.Equal(new[] { "Cats praise | http://www.godtube.com/watch/?v=A1", "Choir cat | http://www.godtube.com/watch/?v=B3", "Cat hymn | http://www.godtube.com/watch/?v=C4" }, Items(result));
             Assert.Equal(new[] { 205, 3600, 45 }, Each(result, m => (int)m.Duration.TotalSeconds));
             Assert.Equal("http://www.godtube.com/img/a1.jpg", result.Results[0].ThumnailUrl);
@@ -139,10 +148,14 @@ namespace SELTARIX.Tests
         [Fact]
         public void RutubeReadsTwoPagesOfJson()
         {
-            var result = new RutubeSearcher().SearchVideos(SearchType.VIDEO, "cats", 0, 10);
+            // Page 1 gives two videos the same author object, so the text from its id to the next repeats.
+            var result = Ended(() => new RutubeSearcher().SearchVideos(SearchType.VIDEO, "cats", 0, 10));
             Assert.Equal(new[] { "Cats & boxes | http://rutube.ru/video/a1b2", "Cat nap | http://rutube.ru/video/c3d4", "Kitten | http://rutube.ru/video/e5f6" }, Items(result));
             Assert.Equal(new[] { 125, 3600, 60 }, Each(result, m => (int)m.Duration.TotalSeconds));
             Assert.Equal("http://pic.rutube.ru/a1b2.jpg", result.Results[0].ThumnailUrl);
+
+            // 20 results a page: startIndex 20 starts at page 2 (a page past 2 reads the PATH file).
+            Assert.Equal(new[] { "Kitten", "Old cat" }, Each(new RutubeSearcher().SearchVideos(SearchType.VIDEO, "cats", 20, 10), m => m.VideoName));
         }
     }
 }

@@ -88,15 +88,16 @@ namespace SELTARIX.Core.Video.Search
             // across formatting.
             pageData = pageData.Replace("\n", string.Empty).Replace("  ", " ");
 
-            string htmlData = pageData;
+            // One more marker at the end closes the last item, so that it is read too.
+            string htmlData = pageData + "<div class=\"episode-list\">";
             int currentIndex = 0;
 
             string itemData = StringHelper.JustAfter(htmlData, "<div class=\"episode-list\">", "<div class=\"episode-list\">");
             while (!String.IsNullOrEmpty(itemData))
             {
-                // IndexOf finds the first occurrence, so a repeated identical item block makes the
-                // scan resume at the earlier copy.
-                currentIndex = pageData.IndexOf(itemData) + itemData.Length;
+                // Looked for from where this item's search began, so a repeated identical item block
+                // is not taken for the earlier copy.
+                currentIndex = pageData.IndexOf(itemData, currentIndex) + itemData.Length;
 
                 MovieInfo movie = new MovieInfo();
 

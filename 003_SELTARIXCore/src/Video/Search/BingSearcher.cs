@@ -64,7 +64,8 @@ namespace SELTARIX.Core.Video.Search
         {
             IList<MovieInfo> list = new List<MovieInfo>();
 
-            pageData = pageData.Replace("\n", string.Empty).Replace("  ", " ");
+            // One more marker at the end closes the last item, so that it is read too.
+            pageData = pageData.Replace("\n", string.Empty).Replace("  ", " ") + "<div class=\"dg_u";
 
             string htmlData = pageData;
             int currentIndex = 0;
@@ -73,9 +74,9 @@ namespace SELTARIX.Core.Video.Search
             string itemData = StringHelper.JustAfter(htmlData, "<div class=\"dg_u", "<div class=\"dg_u");
             while (!String.IsNullOrEmpty(itemData))
             {
-                // Records where the next search resumes, just past this item; IndexOf finds the
-                // first occurrence of the block.
-                currentIndex = pageData.IndexOf(itemData) + itemData.Length;
+                // Records where the next search resumes, just past this item; IndexOf looks for the
+                // block from where this item's search began.
+                currentIndex = pageData.IndexOf(itemData, currentIndex) + itemData.Length;
 
                 // Strips bold tags so that the title text between > and < is not cut short at a
                 // highlighted word.

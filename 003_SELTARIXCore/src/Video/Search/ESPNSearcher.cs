@@ -75,13 +75,13 @@ namespace SELTARIX.Core.Video.Search
 			pageData = pageData.Replace("\n", string.Empty).Replace("  ", " ");
 
 			string pageHeader = StringHelper.JustAfter(pageData, "<ol>", "</ol>");
-			int index;
+			int index = 0;
 		    string item = StringHelper.JustAfter(pageHeader, "<li class=\"result video-result\">", "</li>");
             while (!String.IsNullOrEmpty(item))
             {
-                // The next search starts at the first occurrence of this item's text; if identical
-                // item markup appears earlier, that occurrence is used.
-                index = pageHeader.IndexOf(item) + item.Length;
+                // The next search starts after this item's text, looked for from where its own
+                // search began, so identical item markup earlier on the page is not used.
+                index = pageHeader.IndexOf(item, index) + item.Length;
 
                 var result = new MovieInfo();
 

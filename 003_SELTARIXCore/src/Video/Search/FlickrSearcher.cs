@@ -81,16 +81,16 @@ namespace SELTARIX.Core.Video.Search
 
 			pageData = pageData.Replace("\n", string.Empty).Replace("  ", " ");
 
-			string pageHeader = pageData;
-			int index;
-		    // Each item is the text between one "id": marker and the next, so the last id on the
-		    // page, which has no following marker, is never yielded.
+			string pageHeader = pageData + "\"id\":";
+			int index = 0;
+		    // Each item is the text between one "id": marker and the next; the marker added at the
+		    // end of the page closes the last one.
 		    string item = StringHelper.JustAfter(pageHeader, "\"id\":", "\"id\":");
             while (!String.IsNullOrEmpty(item))
             {
-                // The next search starts at the first occurrence of this item's text; identical
-                // item text earlier on the page would be matched instead.
-                index = pageHeader.IndexOf(item) + item.Length;
+                // The next search starts after this item's text, looked for from where its own
+                // search began, so identical item text earlier on the page is not matched.
+                index = pageHeader.IndexOf(item, index) + item.Length;
 
                 var result = new MovieInfo();
                 var videoId = StringHelper.JustAfter(item, "\"", "\"");

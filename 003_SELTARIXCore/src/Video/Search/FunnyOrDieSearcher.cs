@@ -65,16 +65,16 @@ namespace SELTARIX.Core.Video.Search
 
 			pageData = pageData.Replace("\n", string.Empty).Replace("  ", " ");
 
-			string pageHeader = pageData;
-			int index;
-            // An item spans from one article marker to the next, so the last article on the page
-            // is never yielded.
+			string pageHeader = pageData + "<article class=\"video-preview\"";
+			int index = 0;
+            // An item spans from one article marker to the next; the marker added at the end of
+            // the page closes the last article.
             string item = StringHelper.JustAfter(pageHeader, "<article class=\"video-preview\"", "<article class=\"video-preview\"");
             while (!String.IsNullOrEmpty(item))
             {
-                // The next search starts at the first occurrence of this item's text; identical
-                // article markup earlier on the page would be matched instead.
-                index = pageHeader.IndexOf(item) + item.Length;
+                // The next search starts after this item's text, looked for from where its own
+                // search began, so identical article markup earlier on the page is not matched.
+                index = pageHeader.IndexOf(item, index) + item.Length;
 
                 var result = new MovieInfo();
 

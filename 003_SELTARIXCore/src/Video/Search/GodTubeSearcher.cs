@@ -72,15 +72,16 @@ namespace SELTARIX.Core.Video.Search
         {
             IList<Models.MovieInfo> r = new List<Models.MovieInfo>();
             pageData = pageData.Replace("\n", string.Empty).Replace("  ", " ");
-            string pd = pageData;
+            // One more marker at the end closes the last item, so that it is read too.
+            string pd = pageData + "<a class=\"MediaImage image\"";
 
-            int itemStartIndex;
+            int itemStartIndex = 0;
             string videoItem = Helpers.StringHelper.JustAfter(pd, "<a class=\"MediaImage image\"", "<a class=\"MediaImage image\"");
             while (!string.IsNullOrEmpty(videoItem))
             {
-                // IndexOf finds the first occurrence, so if two items have identical markup the
-                // scan resumes after the first copy and can repeat an item.
-                itemStartIndex = pd.IndexOf(videoItem) + videoItem.Length;
+                // The item is looked for from where its search began, so identical markup earlier
+                // on the page is not taken for it.
+                itemStartIndex = pd.IndexOf(videoItem, itemStartIndex) + videoItem.Length;
 
                 Models.MovieInfo movieInfo = new Models.MovieInfo();
                 string thumbnailUrl = Helpers.StringHelper.JustAfter(videoItem, "data-src=\"", "\"");
@@ -103,10 +104,12 @@ namespace SELTARIX.Core.Video.Search
                 {
                     try
                     {
-                        // Expects exactly h:mm:ss, e.g. "1:02:03" gives 3723 seconds; a shorter
-                        // "m:ss" value throws on ds[2], is swallowed, and leaves Duration unset.
-                        string[] ds = d.Split(Convert.ToChar(":"));
-                        seconds = Convert.ToInt32(ds[0]) * 3600 + Convert.ToInt32(ds[1]) * 60 + Convert.ToInt32(ds[2]);
+                        // h:mm:ss or m:ss, e.g. "1:02:03" gives 3723 seconds and "3:25" gives 205;
+                        // a non-numeric part throws, is swallowed, and leaves Duration unset.
+                        foreach (string part in d.Split(Convert.ToChar(":")))
+                        {
+                            seconds = seconds * 60 + Convert.ToInt32(part);
+                        }
                         movieInfo.Duration = TimeSpan.FromSeconds(seconds);
                     }
                     catch { }

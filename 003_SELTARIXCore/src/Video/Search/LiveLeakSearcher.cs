@@ -64,13 +64,14 @@ namespace SELTARIX.Core.Video.Search
         {
             IList<Models.MovieInfo> r = new List<Models.MovieInfo>();
             pageData = pageData.Replace("\n", string.Empty).Replace("  ", " ");
-            string pd = pageData;
+            // One more marker at the end closes the last item, so that it is read too.
+            string pd = pageData + "<li id=\"item";
 
-            int itemStartIndex;
+            int itemStartIndex = 0;
             string videoItem = Helpers.StringHelper.JustAfter(pd, "<li id=\"item", "<li id=\"item");
             while (!string.IsNullOrEmpty(videoItem))
             {
-                itemStartIndex = pd.IndexOf(videoItem) + videoItem.Length;
+                itemStartIndex = pd.IndexOf(videoItem, itemStartIndex) + videoItem.Length;
 
                 Models.MovieInfo movieInfo = new Models.MovieInfo();
                 // The thumbnail and title are read from the attributes of the first thumbnail

@@ -65,13 +65,14 @@ namespace SELTARIX.Core.Video.Search
         {
             IList<Models.MovieInfo> r = new List<Models.MovieInfo>();
             pageData = pageData.Replace("\n", string.Empty).Replace("  ", " ");
-            string pd = pageData;
+            // One more marker at the end closes the last item, so that it is read too.
+            string pd = pageData + "mtvn-grp mtvn-item-img";
 
-            int itemStartIndex;
+            int itemStartIndex = 0;
             string videoItem = Helpers.StringHelper.JustAfter(pd, "mtvn-grp mtvn-item-img", "mtvn-grp mtvn-item-img");
             while (!string.IsNullOrEmpty(videoItem))
             {
-                itemStartIndex = pd.IndexOf(videoItem) + videoItem.Length;
+                itemStartIndex = pd.IndexOf(videoItem, itemStartIndex) + videoItem.Length;
 
                 Models.MovieInfo movieInfo = new Models.MovieInfo();
                 string thumbnailUrl = Helpers.StringHelper.JustAfter(Helpers.StringHelper.JustAfter(videoItem, "<img"), "src=\"", "\"");

@@ -70,13 +70,14 @@ namespace SELTARIX.Core.Video.Search
             pageData = pageData.Replace("\n", string.Empty).Replace("  ", " ");
             // If the section is not found, pd is empty and no items are parsed.
             string pageContent = Helpers.StringHelper.JustAfter(pageData, "<section class=\"CCol", "</section>");
-            string pd = pageContent;
+            // One more marker at the end closes the last item, so that it is read too.
+            string pd = pageContent + "<article>";
 
-            int itemStartIndex;
+            int itemStartIndex = 0;
             string videoItem = Helpers.StringHelper.JustAfter(pd, "<article>", "<article>");
             while (!string.IsNullOrEmpty(videoItem))
             {
-                itemStartIndex = pd.IndexOf(videoItem) + videoItem.Length;
+                itemStartIndex = pd.IndexOf(videoItem, itemStartIndex) + videoItem.Length;
 
                 Models.MovieInfo movieInfo = new Models.MovieInfo();
                 string thumbnailUrl = Helpers.StringHelper.JustAfter(Helpers.StringHelper.JustAfter(videoItem, "ItemThumb"), "src=\"", "\"");

@@ -67,15 +67,16 @@ namespace SELTARIX.Core.Video.Search
         {
             IList<Models.MovieInfo> r = new List<Models.MovieInfo>();
             pageData = pageData.Replace("\n", string.Empty).Replace("  ", " ");
-            string pd = pageData;
+            // One more marker at the end closes the last item, so that it is read too.
+            string pd = pageData + "data-video-item data-id";
 
-            int itemStartIndex;
+            int itemStartIndex = 0;
             // Items are split on the data-video-item marker; the text between two markers is one
             // item.
             string videoItem = Helpers.StringHelper.JustAfter(pd, "data-video-item data-id", "data-video-item data-id");
             while (!string.IsNullOrEmpty(videoItem))
             {
-                itemStartIndex = pd.IndexOf(videoItem) + videoItem.Length;
+                itemStartIndex = pd.IndexOf(videoItem, itemStartIndex) + videoItem.Length;
 
                 Models.MovieInfo movieInfo = new Models.MovieInfo();
                 // The thumbnail comes from data-original, not src.

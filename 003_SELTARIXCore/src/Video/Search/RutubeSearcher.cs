@@ -34,7 +34,7 @@ namespace SELTARIX.Core.Video.Search {
                     int pages = count < 40 ? 2 : 4;
 
                     //startIndex started with 1 so we need to adjust index
-                    int page = (startIndex / 10) + 1;
+                    int page = (startIndex / 20) + 1;
 
                     for (int j = 0; j < pages; j++) {
                         SearchResult pageResult = new SearchResult();
@@ -67,17 +67,17 @@ namespace SELTARIX.Core.Video.Search {
             IList<MovieInfo> result = new List<MovieInfo>();
             // Unescaping turns JSON escapes into plain characters so the quote-delimited
             // extraction below can find values.
-            string data = Regex.Unescape(pageData);
-            int position;
+            string data = Regex.Unescape(pageData) + @"{""id"":";
+            int position = 0;
 
-            // A record is the text between one id key and the next, so the last record on a page,
-            // having no following id, is never read.
+            // A record is the text between one id key and the next; the id key added at the end
+            // of the page closes the last record.
             string movieBlock = StringHelper.JustAfter(data, @"{""id"":", @"{""id"":");
 
             while (!String.IsNullOrEmpty(movieBlock)) {
-                // IndexOf finds the first occurrence of the block text; the next search starts
-                // after it, which relies on blocks being distinct.
-                position = data.IndexOf(movieBlock) + movieBlock.Length;
+                // The block text is looked for from where its own search began, and the next search
+                // starts after it, so blocks with the same text are each read once.
+                position = data.IndexOf(movieBlock, position) + movieBlock.Length;
                 MovieInfo mi = new MovieInfo();
 
                 // The uid is the first quoted value after the id key; a numeric id without quotes
