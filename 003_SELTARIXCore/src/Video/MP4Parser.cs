@@ -137,6 +137,7 @@ namespace SELTARIX.Core.Video
                 ShiftOffsets((uint)mdatBoxOffset,stbl);
             } catch
             {
+                mp4Stream.Close();
                 return false;
             }
             
@@ -665,7 +666,7 @@ namespace SELTARIX.Core.Video
             var vScale = videoTrack == null ? 0 : videoTrack.MediaTimeScale;
             var aScale = audioTrack == null ? 0 : audioTrack.MediaTimeScale;
 
-            Mp4BoxSampleTable vTable = videoTrack.SampleTable as Mp4BoxSampleTable;
+            Mp4BoxSampleTable vTable = videoTrack == null ? null : videoTrack.SampleTable as Mp4BoxSampleTable;
             var indexedSamples = IndexSamples(vTable);
 
             if (indexedSamples.Count == 0 || vTable.SttsAtom.Entries.Count == 0)
@@ -706,7 +707,12 @@ namespace SELTARIX.Core.Video
                     && chunk.Offset < vStbl.MediaRange.VideoMediaRange.EndPosition)
                     {
                         vStbl.STCOVideo.Add(new MediaChunk() { Offset = chunk.Offset, Size = 0 });
-                        vStbl.STSSVideo.Add((uint)vStbl.STSSVideo.Count + 1);
+                        // The span's own key frames, numbered from 1 (stss) in the cut; a track
+                        // without stss has only key frames.
+                        if (vTable.StssAtom.Entries.Count == 0 || vTable.StssAtom.Entries.Contains(samplesIndex + (uint)vStbl.STCOVideo.Count))
+                        {
+                            vStbl.STSSVideo.Add((uint)vStbl.STCOVideo.Count);
+                        }
                         vStbl.STSZVideo.Add(chunk.Size);
                     }
                 } catch
@@ -716,7 +722,7 @@ namespace SELTARIX.Core.Video
                 
             }
 
-            Mp4BoxSampleTable aTable = audioTrack.SampleTable as Mp4BoxSampleTable;
+            Mp4BoxSampleTable aTable = audioTrack == null ? null : audioTrack.SampleTable as Mp4BoxSampleTable;
             if (audioTrack != null)
             {
                 var aIndexedSamples = IndexSamples(aTable);
@@ -773,7 +779,7 @@ namespace SELTARIX.Core.Video
 
             vStbl.STTSVideo = GetNewSTTS(vTable, vStbl.STSZVideo.Count);
 
-            vStbl.STTSAudio = GetNewSTTS(aTable, vStbl.STSZAudio.Count);
+            vStbl.STTSAudio = aTable == null ? vStbl.STTSAudio : GetNewSTTS(aTable, vStbl.STSZAudio.Count);
 
             return vStbl;
         }
@@ -843,19 +849,23 @@ namespace SELTARIX.Core.Video
                 {
                     if (entry.ChunkCount == 0)
                     {
-                        var offset = table.StcoAtom.Entries[(int)chunkIndex];
-                        ppts = 0;
-
+                        // An open entry runs to the last chunk, SamplesPerChunk samples each.
                         for (int i = 1; i <= table.StcoAtom.Entries.Count - chunkIndex; i++)
                         {
-                            MediaChunk mediaChunk = new MediaChunk();
-                            mediaChunk.Size = table.StszAtom.Entries[(int)sampleIndex];
-                            mediaChunk.Offset = offset + ppts;
+                            var offset = table.StcoAtom.Entries[(int)chunkIndex + i - 1];
+                            ppts = 0;
 
-                            ppts = ppts + mediaChunk.Size;
+                            for (int j = 1; j <= entry.SamplesPerChunk; j++)
+                            {
+                                MediaChunk mediaChunk = new MediaChunk();
+                                mediaChunk.Size = table.StszAtom.Entries[(int)sampleIndex];
+                                mediaChunk.Offset = offset + ppts;
 
-                            sampleIndex++;
-                            chunks.Add(mediaChunk);
+                                ppts = ppts + mediaChunk.Size;
+
+                                sampleIndex++;
+                                chunks.Add(mediaChunk);
+                            }
                         }
                         break;
                     }
@@ -1387,6 +1397,7 @@ namespace SELTARIX.Core.Video
                     && mp4.RawData[i + 3] == nameBytes[3])
                 {
                     atomIndex = i - 4;
+                    break;
                 }
             }
 
@@ -1449,6 +1460,7 @@ namespace SELTARIX.Core.Video
 
                 reader = new StreamReader(responseStream);
                 bytes = ReadBytesFromStream(responseStream);
+                responseStream.Close();
 
                 var moovIndex = GetMoovIndex(bytes);
 

@@ -7,8 +7,8 @@ namespace SELTARIX.Core.Video.Mp4Parser
 
         public byte[] Data {
             get {
-                int size = (Size == 0 ? (int)(Stream.Length - Position) :
-                            (Size == 1 ? (int)LargeSize : (int)Size));
+                long size = (Size == 0 ? Stream.Length - Position :
+                            (Size == 1 ? (long)LargeSize : Size));
 
                 if (size > int.MaxValue) {
                     throw new Mp4Exception("Can't hold so much large data in memory");
@@ -18,7 +18,7 @@ namespace SELTARIX.Core.Video.Mp4Parser
                 byte[] data = new byte[size - headerSize];
 
                 Stream.Position = Position;
-                Stream.ReadPartial (data, headerSize, data.Length);
+                Stream.ReadPartial (data, 0, data.Length);
 
                 return data;
             }

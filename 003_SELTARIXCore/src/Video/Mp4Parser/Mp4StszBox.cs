@@ -14,7 +14,7 @@ namespace SELTARIX.Core.Video.Mp4Parser
         }
 
         public UInt32 SampleSize { get; private set; }
-        public UInt32 SampleCount { get { return (uint)Entries.Count; } }
+        public UInt32 SampleCount { get; private set; }
 
         public List<UInt32> Entries { get; private set; }
 
@@ -27,7 +27,7 @@ namespace SELTARIX.Core.Video.Mp4Parser
            : base(size, Mp4BoxType.STSZ, 0, stream)
         {
             SampleSize = stream.ReadUInt32();
-            UInt32 SampleCount = stream.ReadUInt32();
+            SampleCount = stream.ReadUInt32();
 
             if (SampleSize == 0)
             {
