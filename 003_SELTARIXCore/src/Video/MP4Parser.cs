@@ -847,49 +847,32 @@ namespace SELTARIX.Core.Video
 
                 foreach (var entry in table.StscAtom.Entries)
                 {
+                    // An open entry (ChunkCount 0) runs to the last chunk.
+                    var chunkCount = entry.ChunkCount == 0 ? table.StcoAtom.Entries.Count - chunkIndex : entry.ChunkCount;
+
+                    for (int i = 1; i <= chunkCount; i++)
+                    {
+                        var offset = table.StcoAtom.Entries[(int)chunkIndex];
+                        ppts = 0;
+
+                        for (int j = 1; j <= entry.SamplesPerChunk; j++)
+                        {
+                            MediaChunk mediaChunk = new MediaChunk();
+                            mediaChunk.Size = table.StszAtom.Entries[(int)sampleIndex];
+                            mediaChunk.Offset = offset + ppts;
+
+                            ppts = ppts + mediaChunk.Size;
+
+                            sampleIndex++;
+                            chunks.Add(mediaChunk);
+                        }
+
+                        chunkIndex++;
+                    }
+
                     if (entry.ChunkCount == 0)
                     {
-                        // An open entry runs to the last chunk, SamplesPerChunk samples each.
-                        for (int i = 1; i <= table.StcoAtom.Entries.Count - chunkIndex; i++)
-                        {
-                            var offset = table.StcoAtom.Entries[(int)chunkIndex + i - 1];
-                            ppts = 0;
-
-                            for (int j = 1; j <= entry.SamplesPerChunk; j++)
-                            {
-                                MediaChunk mediaChunk = new MediaChunk();
-                                mediaChunk.Size = table.StszAtom.Entries[(int)sampleIndex];
-                                mediaChunk.Offset = offset + ppts;
-
-                                ppts = ppts + mediaChunk.Size;
-
-                                sampleIndex++;
-                                chunks.Add(mediaChunk);
-                            }
-                        }
                         break;
-                    }
-                    else
-                    {
-                        for (int i = 1; i <= entry.ChunkCount; i++)
-                        {
-                            var offset = table.StcoAtom.Entries[(int)chunkIndex];
-                            ppts = 0;
-
-                            for (int j = 1; j <= entry.SamplesPerChunk; j++)
-                            {
-                                MediaChunk mediaChunk = new MediaChunk();
-                                mediaChunk.Size = table.StszAtom.Entries[(int)sampleIndex];
-                                mediaChunk.Offset = offset + ppts;
-
-                                ppts = ppts + mediaChunk.Size;
-
-                                sampleIndex++;
-                                chunks.Add(mediaChunk);
-                            }
-
-                            chunkIndex++;
-                        }
                     }
 
                 }
