@@ -105,9 +105,9 @@ namespace SELTARIX.Core.Video
                     mp4Box.Write(mp4Stream);
             }
 
-            var mdatBoxOffset = mp4Stream.Position + 8;
+            var mdatBoxOffset = mp4Stream.Position + Mp4Box.HEADER_SIZE;
 
-            mp4Stream.WriteUInt32((uint)(FileAccess.GetFileSize(cutFilePath) + 8));
+            mp4Stream.WriteUInt32((uint)(FileAccess.GetFileSize(cutFilePath) + Mp4Box.HEADER_SIZE));
             mp4Stream.WriteUInt32(Mp4BoxType.MDAT);
 
             using (var stream = FileAccess.GetFileStream(cutFilePath, false))
@@ -636,9 +636,7 @@ namespace SELTARIX.Core.Video
                 
                 var mvhdBox = box as Mp4MvhdBox;
 
-                var duration = (uint)(mp4.Movie.TimeScale * secondsOffset);
-
-                mvhdBox.Duration = duration;
+                mvhdBox.Duration = mp4.Movie.TimeScale * secondsOffset;
                 mvhdBox.Write(stream);
             }
             else
@@ -985,7 +983,6 @@ namespace SELTARIX.Core.Video
             Stream responseStream = null;
             httpHelper.GetRemoteResource(resource, out responseStream, true);
 
-            StreamReader reader = new StreamReader(responseStream);
             var bytes = ReadBytesFromStream(responseStream);
             responseStream.Close();
 
@@ -1002,7 +999,6 @@ namespace SELTARIX.Core.Video
             Stream responseStream = null;
             httpHelper.GetRemoteResource(resource, out responseStream, true);
 
-            StreamReader reader = new StreamReader(responseStream);
             var bytes = ReadBytesFromStream(responseStream);
             responseStream.Close();
 
@@ -1267,13 +1263,12 @@ namespace SELTARIX.Core.Video
             row = 0;
 
 
-            uint auxMs = millisecs;
-            var frameDuratioMs = (uint)(((double)sampleTable.SttsAtom.Entries[row].SampleDelta / (double)timescale) * 1000);
+            var frameDuratioMs = (uint)(((double)sampleTable.SttsAtom.Entries[row].SampleDelta / timescale) * 1000);
             if (frameDuratioMs == 0)
             {
                 frameDuratioMs = 1;
             }
-            var sample = auxMs / frameDuratioMs;
+            var sample = millisecs / frameDuratioMs;
 
             if (!isVideo)
             {
@@ -1307,7 +1302,7 @@ namespace SELTARIX.Core.Video
 
             foreach (var stts in sampleTable.SttsAtom.Entries)
             {
-                var rowDuration = (uint)(((double)stts.SampleDelta / (double)timescale) * 1000) * stts.SampleCount;
+                var rowDuration = (uint)(((double)stts.SampleDelta / timescale) * 1000) * stts.SampleCount;
 
                 if ((seconds * 1000 < rowDuration))
                 {
@@ -1408,7 +1403,6 @@ namespace SELTARIX.Core.Video
 
             var fileSize = httpHelper.GetRemoteResource(resource, out responseStream, true).FileSize;
 
-            StreamReader reader = new StreamReader(responseStream);
             var bytes = ReadBytesFromStream(responseStream);
             responseStream.Close();
             Mp4File file = new Mp4File(new Mp4Stream(new MemoryStream(bytes)));
@@ -1427,7 +1421,6 @@ namespace SELTARIX.Core.Video
                 resource.EndPosition = portion;
                 httpHelper.GetRemoteResource(resource, out responseStream, true);
 
-                reader = new StreamReader(responseStream);
                 bytes = ReadBytesFromStream(responseStream);
                 responseStream.Close();
                 file = new Mp4File(new Mp4Stream(new MemoryStream(bytes)));
@@ -1441,7 +1434,6 @@ namespace SELTARIX.Core.Video
 
                 httpHelper.GetRemoteResource(resource, out responseStream, true);
 
-                reader = new StreamReader(responseStream);
                 bytes = ReadBytesFromStream(responseStream);
                 responseStream.Close();
 
@@ -1450,7 +1442,7 @@ namespace SELTARIX.Core.Video
                 if(moovIndex == -1)
                 { return null; }
 
-                var moov = bytes.ToArray().Skip(moovIndex).ToArray();
+                var moov = bytes.Skip(moovIndex).ToArray();
 
                 var media = GetTopBoxes(file);
 
