@@ -280,11 +280,11 @@ namespace SELTARIX.Core.Video
         private void WriteStbl(Mp4File mp4, Mp4Stream stblVideoStream, Mp4Stream stblAudioStream,
             Mp4Track trackVideo, Mp4Track trackAudio, STBLStructure stbl)
         {
-            var mediaBoxVeideo = trackVideo.TrakBox.Children.FirstOrDefault(b => b.Type == Mp4BoxType.MDIA) as Mp4MdiaBox;
+            var mediaBoxVideo = trackVideo.TrakBox.Children.FirstOrDefault(b => b.Type == Mp4BoxType.MDIA) as Mp4MdiaBox;
 
-            if (mediaBoxVeideo == null) { return; }
+            if (mediaBoxVideo == null) { return; }
 
-            var minfVideoBox = mediaBoxVeideo.Children.FirstOrDefault(b => b.Type == Mp4BoxType.MINF) as Mp4MinfBox;
+            var minfVideoBox = mediaBoxVideo.Children.FirstOrDefault(b => b.Type == Mp4BoxType.MINF) as Mp4MinfBox;
 
             if(minfVideoBox == null) { return; }
 
@@ -908,9 +908,9 @@ namespace SELTARIX.Core.Video
             
             for (int i = 0; i < table.StscAtom.Entries.Count; i++)
                 {
-                    var aux = table.StscAtom.Entries[i];
+                    var entry = table.StscAtom.Entries[i];
 
-                    if (aux.FirstChunk == currentChunk)
+                    if (entry.FirstChunk == currentChunk)
                     {
                         if (!isLast)
                         {
@@ -918,21 +918,21 @@ namespace SELTARIX.Core.Video
                         }
                         else
                         {
-                            return samplesCount + aux.SamplesPerChunk;
+                            return samplesCount + entry.SamplesPerChunk;
                         }
                     }
 
                     if (i < table.StscAtom.Entries.Count - 1 &&
                         table.StscAtom.Entries[i + 1].FirstChunk > currentChunk)
                     {
-                        var i2 = currentChunk - table.StscAtom.Entries[i - 1].FirstChunk;
+                        var chunksIntoEntry = currentChunk - table.StscAtom.Entries[i - 1].FirstChunk;
                         if (!isLast)
                         {
-                            return samplesCount = samplesCount + (i2 * aux.SamplesPerChunk);
+                            return samplesCount = samplesCount + (chunksIntoEntry * entry.SamplesPerChunk);
                         }
                         else
                         {
-                            return samplesCount = samplesCount + ((i2 * aux.SamplesPerChunk) + aux.SamplesPerChunk);
+                            return samplesCount = samplesCount + ((chunksIntoEntry * entry.SamplesPerChunk) + entry.SamplesPerChunk);
                         }
                     }
 
@@ -940,11 +940,11 @@ namespace SELTARIX.Core.Video
                     if (i < table.StscAtom.Entries.Count - 1)
                     {
                         chunkCount = table.StscAtom.Entries[i + 1].FirstChunk - table.StscAtom.Entries[i].FirstChunk;
-                        samplesCount = samplesCount + (aux.SamplesPerChunk * chunkCount);
+                        samplesCount = samplesCount + (entry.SamplesPerChunk * chunkCount);
                     } else
                     {
                         samplesCount = samplesCount +
-                        ((uint)table.StcoAtom.Entries.Count - table.StscAtom.Entries[i].FirstChunk ) * aux.SamplesPerChunk;
+                        ((uint)table.StcoAtom.Entries.Count - table.StscAtom.Entries[i].FirstChunk ) * entry.SamplesPerChunk;
                     }
 
 
@@ -1020,8 +1020,8 @@ namespace SELTARIX.Core.Video
         private List<Mp4SttsEntry> GetNewSTTS(Mp4BoxSampleTable table, int samplesCount)
         {
             List<Mp4SttsEntry> ltsStts = new List<Mp4SttsEntry>();
-            var auxS = table.SttsAtom.Entries[0];
-            Mp4SttsEntry stts = new Mp4SttsEntry((uint)samplesCount, auxS.SampleDelta);
+            var firstEntry = table.SttsAtom.Entries[0];
+            Mp4SttsEntry stts = new Mp4SttsEntry((uint)samplesCount, firstEntry.SampleDelta);
             ltsStts.Add(stts);
 
            
@@ -1040,15 +1040,15 @@ namespace SELTARIX.Core.Video
             }
             else
             {
-                int auxI = FindChunkIndexByValue(table, (UInt32)range.InitialPosition);
-                int auxE = FindChunkIndexByValue(table, (UInt32)range.EndPosition);
+                int initChunk = FindChunkIndexByValue(table, (UInt32)range.InitialPosition);
+                int endChunk = FindChunkIndexByValue(table, (UInt32)range.EndPosition);
 
                 uint prevChunkCount = 0;
                 for (int i = 0; i < table.StscAtom.Entries.Count; i++)
                 {
                     if (table.StscAtom.Entries.Count > i + 1)
                     {
-                        if(table.StscAtom.Entries[i].FirstChunk < auxI)
+                        if(table.StscAtom.Entries[i].FirstChunk < initChunk)
                         {
                             continue;
                         }
@@ -1062,22 +1062,22 @@ namespace SELTARIX.Core.Video
                         }
 
                         var nextFirstChunk = table.StscAtom.Entries[i + 1].FirstChunk;
-                        if(table.StscAtom.Entries[i].FirstChunk > auxI)
+                        if(table.StscAtom.Entries[i].FirstChunk > initChunk)
                         {
-                            var auxF = ltsEntries.Count == 0 ? 1: ltsEntries[ltsEntries.Count-1].FirstChunk + prevChunkCount;
-                            var auxStsc = (nextFirstChunk >= auxE || (ltsEntries.Count == 1 && auxI == 1)) ? i : i-1;
+                            var newFirstChunk = ltsEntries.Count == 0 ? 1: ltsEntries[ltsEntries.Count-1].FirstChunk + prevChunkCount;
+                            var stscIndex = (nextFirstChunk >= endChunk || (ltsEntries.Count == 1 && initChunk == 1)) ? i : i-1;
                             
-                            var entry = new Mp4StscEntry(auxF, table.StscAtom.Entries[auxStsc].SamplesPerChunk, 
-                                table.StscAtom.Entries[auxStsc].SampleDescriptionIndex);
+                            var entry = new Mp4StscEntry(newFirstChunk, table.StscAtom.Entries[stscIndex].SamplesPerChunk, 
+                                table.StscAtom.Entries[stscIndex].SampleDescriptionIndex);
 
                             ltsEntries.Add(entry);
                             prevChunkCount = ltsEntries.Count == 1 ? 
-                                (uint)(table.StscAtom.Entries[i].FirstChunk - auxI) : 
+                                (uint)(table.StscAtom.Entries[i].FirstChunk - initChunk) : 
                                 (uint)(table.StscAtom.Entries[i].FirstChunk - table.StscAtom.Entries[i-1].FirstChunk);
                         }
 
 
-                        if (nextFirstChunk >= auxE)
+                        if (nextFirstChunk >= endChunk)
                         {
                             break;
                         }
@@ -1133,7 +1133,7 @@ namespace SELTARIX.Core.Video
         {
             List<MediaChunk> ltSTCO = new List<MediaChunk>();
 
-           uint chunckIndex = 1;
+           uint chunkIndex = 1;
            foreach (var entry in table.StcoAtom.Entries)
            {
                 if ( entry >= first && entry < last)
@@ -1141,11 +1141,11 @@ namespace SELTARIX.Core.Video
                    MediaChunk chunk = new MediaChunk();
                    chunk.Offset = entry;
                     
-                   chunk.Size = GetChunkSize(table, chunckIndex);
+                   chunk.Size = GetChunkSize(table, chunkIndex);
 
                    ltSTCO.Add(chunk);
                }
-               chunckIndex++;
+               chunkIndex++;
            }
 
           
@@ -1174,9 +1174,9 @@ namespace SELTARIX.Core.Video
 
         private uint GetChunkOffsetBySample(Mp4BoxSampleTable sampleTable, uint sampleIndex, bool isForInit)
         {
-            uint auxS = 0;
-            uint auxC = 0;
-            uint auxO = 0;
+            uint samplesSoFar = 0;
+            uint entryChunkCount = 0;
+            uint chunksSoFar = 0;
 
             if(sampleTable.StscAtom.Entries.Count == 1)
             {
@@ -1203,8 +1203,8 @@ namespace SELTARIX.Core.Video
                     }
                     else
                     {
-                        auxS = sampleTable.StscAtom.Entries[i].SamplesPerChunk;
-                        auxO = sampleTable.StscAtom.Entries[i + 1].FirstChunk - sampleTable.StscAtom.Entries[i].FirstChunk;
+                        samplesSoFar = sampleTable.StscAtom.Entries[i].SamplesPerChunk;
+                        chunksSoFar = sampleTable.StscAtom.Entries[i + 1].FirstChunk - sampleTable.StscAtom.Entries[i].FirstChunk;
 
                     }
 
@@ -1216,27 +1216,27 @@ namespace SELTARIX.Core.Video
                         return sampleTable.StcoAtom.Entries[sampleTable.StcoAtom.Entries.Count - 1];
                     }
 
-                    var part2 = (sampleTable.StscAtom.Entries[i + 1].FirstChunk -
+                    var entrySamples = (sampleTable.StscAtom.Entries[i + 1].FirstChunk -
                         sampleTable.StscAtom.Entries[i].FirstChunk) * sampleTable.StscAtom.Entries[i].SamplesPerChunk;
 
-                    if (auxS + part2 >= sampleIndex)
+                    if (samplesSoFar + entrySamples >= sampleIndex)
                     {
-                        auxC = sampleTable.StscAtom.Entries[i + 1].FirstChunk - sampleTable.StscAtom.Entries[i].FirstChunk;
+                        entryChunkCount = sampleTable.StscAtom.Entries[i + 1].FirstChunk - sampleTable.StscAtom.Entries[i].FirstChunk;
 
-                        for (uint j = 1; j <= auxC; j++)
+                        for (uint j = 1; j <= entryChunkCount; j++)
                         {
-                            auxS = auxS + sampleTable.StscAtom.Entries[i].SamplesPerChunk;
-                            if (auxS >= sampleIndex)
+                            samplesSoFar = samplesSoFar + sampleTable.StscAtom.Entries[i].SamplesPerChunk;
+                            if (samplesSoFar >= sampleIndex)
                             {
-                                return sampleTable.StcoAtom.Entries[(int)(auxO + j)];
+                                return sampleTable.StcoAtom.Entries[(int)(chunksSoFar + j)];
                             }
                         }
                     }
 
-                    auxS = auxS + (sampleTable.StscAtom.Entries[i + 1].FirstChunk - 
+                    samplesSoFar = samplesSoFar + (sampleTable.StscAtom.Entries[i + 1].FirstChunk - 
                         sampleTable.StscAtom.Entries[i].FirstChunk) * sampleTable.StscAtom.Entries[i].SamplesPerChunk;
 
-                    auxO = auxO + (sampleTable.StscAtom.Entries[i + 1].FirstChunk - 
+                    chunksSoFar = chunksSoFar + (sampleTable.StscAtom.Entries[i + 1].FirstChunk - 
                         sampleTable.StscAtom.Entries[i].FirstChunk);
                 }
             }
@@ -1263,12 +1263,12 @@ namespace SELTARIX.Core.Video
             row = 0;
 
 
-            var frameDuratioMs = (uint)(((double)sampleTable.SttsAtom.Entries[row].SampleDelta / timescale) * 1000);
-            if (frameDuratioMs == 0)
+            var frameDurationMs = (uint)(((double)sampleTable.SttsAtom.Entries[row].SampleDelta / timescale) * 1000);
+            if (frameDurationMs == 0)
             {
-                frameDuratioMs = 1;
+                frameDurationMs = 1;
             }
-            var sample = millisecs / frameDuratioMs;
+            var sample = millisecs / frameDurationMs;
 
             if (!isVideo)
             {
@@ -1279,13 +1279,13 @@ namespace SELTARIX.Core.Video
 
             for (int i = 0; i < sampleTable.StssAtom.Entries.Count; i++)
             {
-                var aux = sampleTable.StssAtom.Entries[i];
+                var syncSample = sampleTable.StssAtom.Entries[i];
                 // stss numbers the samples from 1; sample is 0-based
-                if (aux == sample + 1)
+                if (syncSample == sample + 1)
                 {
                     return sample;
                 }
-                else if (aux > sample + 1)
+                else if (syncSample > sample + 1)
                 {
                     return i > 0 ? sampleTable.StssAtom.Entries[i - 1] - 1 : 0;
                 }
@@ -1323,36 +1323,36 @@ namespace SELTARIX.Core.Video
 
         private uint GetChunkSize(Mp4BoxSampleTable table, uint chunkIndex)
         {
-            uint auxS = 0;
-            uint auxSPC = 0;
+            uint firstSample = 0;
+            uint samplesPerChunk = 0;
             for (int i = 0; i < table.StscAtom.Entries.Count; i++)
             {
-                var aux = table.StscAtom.Entries[i];
+                var entry = table.StscAtom.Entries[i];
 
                 if (i < table.StscAtom.Entries.Count - 1)
                 {
                     if (table.StscAtom.Entries[i + 1].FirstChunk > chunkIndex)
                     {
-                        auxS = auxS + (chunkIndex - aux.FirstChunk) * aux.SamplesPerChunk;
-                        auxSPC = aux.SamplesPerChunk;
+                        firstSample = firstSample + (chunkIndex - entry.FirstChunk) * entry.SamplesPerChunk;
+                        samplesPerChunk = entry.SamplesPerChunk;
                         break;
                     }
 
-                    var part2 = (table.StscAtom.Entries[i + 1].FirstChunk - aux.FirstChunk) * aux.SamplesPerChunk;
-                    auxS = auxS + part2;
+                    var entrySamples = (table.StscAtom.Entries[i + 1].FirstChunk - entry.FirstChunk) * entry.SamplesPerChunk;
+                    firstSample = firstSample + entrySamples;
                 }
                 else
                 {
-                    auxS = auxS + (chunkIndex - aux.FirstChunk) * aux.SamplesPerChunk;
-                    auxSPC = aux.SamplesPerChunk;
+                    firstSample = firstSample + (chunkIndex - entry.FirstChunk) * entry.SamplesPerChunk;
+                    samplesPerChunk = entry.SamplesPerChunk;
                     break;
                 }
             }
 
-            auxS++;
+            firstSample++;
 
             uint chunkSize = 0;
-            for (uint i = auxS; i < auxS + auxSPC; i++)
+            for (uint i = firstSample; i < firstSample + samplesPerChunk; i++)
             {
                 chunkSize = chunkSize + table.StszAtom.Entries[(int)i];
             }
