@@ -16,7 +16,7 @@ namespace SELTARIX.Core.Video.Mp4Parser
             for (uint remaining = 4u; remaining != 0; remaining -= 1u) {
                 headerSize += 1u;
                 uint value = stream.ReadUInt08();
-                payloadSize = (uint)((payloadSize << 7) + (int)(value & 127));
+                payloadSize = (payloadSize << 7) + (value & 127);
                 if ((value & 128) == 0) {
                     break;
                 }

@@ -22,7 +22,7 @@ namespace SELTARIX.Core.Video.Mp4Parser
         {
             uint entryCount = stream.ReadUInt32();
             Entries = new List<Mp4Box>((int)entryCount);
-            long available = size - 12 - 4;
+            long available = size - HEADER_SIZE - 4;
             for (int i = 0; i < entryCount; i++) {
                 Mp4Box box;
                 while ((box = factory.Read (stream, ref available)) != null) {

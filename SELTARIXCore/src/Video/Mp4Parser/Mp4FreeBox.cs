@@ -14,8 +14,7 @@ namespace SELTARIX.Core.Video.Mp4Parser
                     throw new Mp4Exception("Can't hold so much large data in memory");
                 }
 
-                int headerSize = HeaderSize;
-                byte[] data = new byte[size - headerSize];
+                byte[] data = new byte[size - HeaderSize];
 
                 Stream.Position = Position;
                 Stream.ReadPartial (data, 0, data.Length);

@@ -7,14 +7,14 @@ namespace SELTARIX.Core.Video.Mp4Parser
     {
         public override UInt32 Size
         {
-            get { return (base.Size != 12 || Entries == null || Entries.Count == 0) ? base.Size : (UInt32)(base.Size + Entries.Count); }
+            get { return (base.Size != HEADER_SIZE || Entries == null || Entries.Count == 0) ? base.Size : (UInt32)(base.Size + Entries.Count); }
             set { base.Size = value; }
         }
 
         public List<Mp4SdtpEntry> Entries { get; private set; }
 
         public Mp4SdtpBox()
-           : base(12, Mp4BoxType.SDTP)
+           : base(HEADER_SIZE, Mp4BoxType.SDTP)
         {
             Entries = new List<Mp4SdtpEntry>();
         }

@@ -5,7 +5,7 @@ namespace SELTARIX.Core.Video.Mp4Parser
 {
     public class Mp4StsdBox : Mp4FullBox
     {
-        public override int HeaderSize { get { return 12 + ((Size == 1) ? 8 : 0); } }
+        public override int HeaderSize { get { return HEADER_SIZE + ((Size == 1) ? 8 : 0); } }
         public List<Mp4Box> Entries { get; private set; }
 
         public Mp4StsdBox(Mp4SampleTable sampleTable)
@@ -19,7 +19,7 @@ namespace SELTARIX.Core.Video.Mp4Parser
             {
                 Mp4SampleEntry sampleEntry = sampleTable.GetSampleDescription(i);
                 Entries.Add(sampleEntry);
-                Size += (UInt32)sampleEntry.Size;
+                Size += sampleEntry.Size;
             }
         }
         public Mp4StsdBox(UInt32 size, Mp4Stream stream, Mp4BoxFactory factory)

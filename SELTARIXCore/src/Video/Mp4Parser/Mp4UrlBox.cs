@@ -8,7 +8,7 @@ namespace SELTARIX.Core.Video.Mp4Parser
     public class Mp4UrlBox : Mp4FullBox
     {
         public Mp4UrlBox()
-            : base(12, Mp4BoxType.URL_, 0, 0, 0x00000001)
+            : base(HEADER_SIZE, Mp4BoxType.URL_, 0, 0, 0x00000001)
         {
         }
 
@@ -17,7 +17,7 @@ namespace SELTARIX.Core.Video.Mp4Parser
         {
             if ((Flags & 1) == 0)
             {
-                Int32 count = (Int32)size - 12;
+                Int32 count = (Int32)size - HEADER_SIZE;
                 if (count > 0)
                 {
                     Byte[] buf = new Byte[count];
@@ -34,12 +34,12 @@ namespace SELTARIX.Core.Video.Mp4Parser
             if ((Flags & 0x000001) != 0)
                 return;
 
-            if (Size > 12)
+            if (Size > HEADER_SIZE)
             {
                 Byte[] value = Encoding.UTF8.GetBytes(Location);
                 stream.Write(value, value.Length + 1);
 
-                Int32 padding = (Int32)Size - (12 + value.Length + 1);
+                Int32 padding = (Int32)Size - (HEADER_SIZE + value.Length + 1);
                 while (padding-- != 0)
                     stream.WriteUInt08(0);
             }
