@@ -23,19 +23,19 @@ namespace SELTARIX.Core.Video
 
 				// An EndPosition of zero marks the audio track as absent, so its InitialPosition,
 				// also zero then, would otherwise always win the minimum.
-				ulong num = 0uL;
+				ulong position = 0uL;
 				if (MediaRange.AudioMediaRange.EndPosition > 0)
 				{
-					num = ((MediaRange.AudioMediaRange.InitialPosition < MediaRange.VideoMediaRange.InitialPosition)
+					position = ((MediaRange.AudioMediaRange.InitialPosition < MediaRange.VideoMediaRange.InitialPosition)
 						? MediaRange.AudioMediaRange.InitialPosition
 						: MediaRange.VideoMediaRange.InitialPosition);
 				}
 				else
 				{
-					num = MediaRange.VideoMediaRange.InitialPosition;
+					position = MediaRange.VideoMediaRange.InitialPosition;
 				}
 
-				return num;
+				return position;
 			}
 		}
 
@@ -51,21 +51,21 @@ namespace SELTARIX.Core.Video
 					return 0uL;
 				}
 
-				ulong num = 0uL;
+				ulong position = 0uL;
 				// Audio counts only when its EndPosition is nonzero; the result is the larger end,
 				// e.g. audio 900 and video 1200 give 1200.
 				if (MediaRange.AudioMediaRange.EndPosition > 0)
 				{
-					num = ((MediaRange.AudioMediaRange.EndPosition > MediaRange.VideoMediaRange.EndPosition)
+					position = ((MediaRange.AudioMediaRange.EndPosition > MediaRange.VideoMediaRange.EndPosition)
 						? MediaRange.AudioMediaRange.EndPosition
 						: MediaRange.VideoMediaRange.EndPosition);
 				}
 				else
 				{
-					num = MediaRange.VideoMediaRange.EndPosition;
+					position = MediaRange.VideoMediaRange.EndPosition;
 				}
 
-				return num;
+				return position;
 			}
 		}
 
