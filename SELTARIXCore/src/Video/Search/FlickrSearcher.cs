@@ -101,10 +101,10 @@ namespace SELTARIX.Core.Video.Search
                     var thumbnailUrl = string.Format(THUMBNAIL_URL_TEMPLATE, videoId, apikey);
                     // One extra request per video for its sizes, so a full page costs 20 more
                     // network calls.
-                    var pageData1 = helper.GetData(new ResourceLocation(thumbnailUrl), 35000, USERAGENTS.Default);
+                    var sizesData = helper.GetData(new ResourceLocation(thumbnailUrl), 35000, USERAGENTS.Default);
                     // "https:" is always prefixed, so the emptiness check below never fails even
                     // when nothing was found.
-                    var thumbNail = "https:" + StringHelper.JustAfter(StringHelper.JustAfter(StringHelper.JustAfter(pageData1, "Thumbnail"), "source"), "https:", "<");
+                    var thumbNail = "https:" + StringHelper.JustAfter(StringHelper.JustAfter(StringHelper.JustAfter(sizesData, "Thumbnail"), "source"), "https:", "<");
                     if (!string.IsNullOrWhiteSpace(thumbNail))
                     {
                         thumbNail = thumbNail.Replace("\\", "");
