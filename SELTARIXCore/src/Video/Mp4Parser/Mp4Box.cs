@@ -19,7 +19,7 @@ namespace SELTARIX.Core.Video.Mp4Parser
 
         public virtual int HeaderSize
         {
-            get { return (Size == 1) ? 16 : 8; }
+            get { return (Size == 1) ? HEADER_SIZE + 8 : HEADER_SIZE; }
         }
 
         public Mp4Box(uint size, uint type) : this(size, type, 0)
